@@ -159,6 +159,7 @@ public class SniperManGameManager : Singleton<SniperManGameManager>
     }
     void LoadScene(string str)
     {
+        UnityEngine.SceneManagement.SceneManager.LoadScene(str);
     }
     void Start()
     {

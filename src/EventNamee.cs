@@ -1,0 +1,6 @@
+public enum EventNamee
+{
+    EnemyKilled,
+    EnemySpawned,
+    TaskCompleted
+}

@@ -1,0 +1,2 @@
+// Stand-in for CnControls: the scripts only name its namespace.
+namespace CnControls { }

@@ -1,0 +1,2 @@
+// Stand-in for TextMesh Pro: the scripts only name its namespace.
+namespace TMPro { }
