@@ -97,11 +97,15 @@ public static class Host
                 }
                 return button != null || Say(target.name + " is no button");
             case "down":
-            case "up":
-                if (target.activeInHierarchy)
+                foreach (IPointerDownHandler handler in target.activeInHierarchy ? target.GetComponents<IPointerDownHandler>() : new IPointerDownHandler[0])
                 {
-                    target.GetComponents<IPointerDownHandler>().ToList().ForEach(h => { if (verb == "down") h.OnPointerDown(new PointerEventData()); });
-                    target.GetComponents<IPointerUpHandler>().ToList().ForEach(h => { if (verb == "up") h.OnPointerUp(new PointerEventData()); });
+                    handler.OnPointerDown(new PointerEventData());
+                }
+                return true;
+            case "up":
+                foreach (IPointerUpHandler handler in target.activeInHierarchy ? target.GetComponents<IPointerUpHandler>() : new IPointerUpHandler[0])
+                {
+                    handler.OnPointerUp(new PointerEventData());
                 }
                 return true;
             case "enter":
