@@ -211,13 +211,13 @@ namespace UnityEngine
             GameObject gameObject = obj as GameObject;
             if (gameObject)
             {
-                gameObject.transform.SetParent(null, false);
-                Roots.Remove(gameObject);
                 foreach (GameObject part in Tree(gameObject).ToList())
                 {
                     part.destroyed = true;
                     part.components.ForEach(c => c.destroyed = true);
                 }
+                gameObject.transform.SetParent(null, false);
+                Roots.Remove(gameObject);
             }
             else if (obj is Component component)
             {
