@@ -133,7 +133,7 @@ public static class Host
                 particles.collisions.Clear();
                 return true;
             default:
-                MethodInfo method = target.GetComponents<MonoBehaviour>().Select(b => b.GetType().GetMethod(rest.FirstOrDefault() ?? "", Members)).FirstOrDefault(m => m != null);
+                MethodInfo method = target.GetComponents<MonoBehaviour>().Select(b => Engine.Method(b, rest.FirstOrDefault() ?? "")).FirstOrDefault(m => m != null);
                 if (method == null)
                 {
                     return Say("No method " + rest.FirstOrDefault() + " on " + target.name);

@@ -143,7 +143,7 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo Method(object target, string name)
+        public static MethodInfo Method(object target, string name)
         {
             return target.GetType().GetMethod(name, Members);
         }

@@ -137,10 +137,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour behaviour in GetComponents<MonoBehaviour>())
             {
-                if (Engine.Method(behaviour, methodName) != null)
-                {
-                    Engine.Call(behaviour, methodName, value);
-                }
+                Engine.Call(behaviour, methodName, value);
             }
         }
     }
