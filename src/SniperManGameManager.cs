@@ -303,9 +303,6 @@ public class SniperManGameManager : Singleton<SniperManGameManager>
 
         Invoke("EnableObj", 1);
         Invoke("DelayMap", 1);
-        // CompleteObjective(0) and CompleteObjective(1) both mark objectives[0]. It is reached
-        // once here after one second, and again on landing.
-        Invoke("DelayObjective", 1);
 		InitObjectiveStatusLoadGame();
 
         obj_Interior.SetActive(true);
@@ -394,6 +391,7 @@ public class SniperManGameManager : Singleton<SniperManGameManager>
         else
         {
             isZoomed = !isZoomed;
+            CancelInvoke("DisableMesh");
             EnableMesh();
         }
     }

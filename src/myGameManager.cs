@@ -95,8 +95,7 @@ public class myGameManager : MonoBehaviour
     #region PLAYER ACTIONS
 
     /// <summary>
-    /// Each enable call adds another listener and none are ever removed, so after several enters
-    /// one click runs every action added so far.
+    /// Each enable call replaces the button's listener, so one click runs only the latest action.
     /// </summary>
     public void ObjectiveButtonAction(bool enable, Action toPerform)
     {
@@ -106,6 +105,7 @@ public class myGameManager : MonoBehaviour
         }
         else
         {
+            objectiveButton.onClick.RemoveAllListeners();
             objectiveButton.onClick.AddListener(() => toPerform());
             objectiveButton.gameObject.SetActive(true);
         }
@@ -132,6 +132,7 @@ public class myGameManager : MonoBehaviour
     public void UnRegisterThisMachine(ObjectiveMachine machine)
     {
         currentMachine = null;
+        avein = false;
         btn_UnlockSecurity.gameObject.SetActive(false);
         sldr_ObjectiveBar.value = 0;
     }
@@ -165,8 +166,7 @@ public class myGameManager : MonoBehaviour
     public void UpdateUnlockSecurityBar(UnlockSecurityButton btn)
     {
         // Machines gated by an objective stay locked until objective completedObjectIndex
-        // (1-based) is done; once avein is true it is never reset here, so the machine stays
-        // locked for this manager's lifetime.
+        // (1-based) is done; avein keeps the machine locked until it is unregistered.
         if (currentMachine.isObjectivesToComplete && !avein)
         {
             if (objectives[currentMachine.completedObjectIndex - 1].status.Equals(true))

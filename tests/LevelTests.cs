@@ -74,6 +74,9 @@ public class LevelTests : SceneTest
         Assert.True(Active("Player"));
         Assert.True(Active("ServerMachine"));
         Assert.Equal(0, PlayerPrefs.GetInt(GameConfiguration.objectivesKey + "2"));
+        Run("exit ServerMachine", "enter SecurityMachine", "down UnlockButton", "wait 1", "enter ServerMachine", "down UnlockButton", "wait 1");
+        Assert.False(Active("ServerMachine"));
+        Assert.Equal(1, PlayerPrefs.GetInt(GameConfiguration.objectivesKey + "2"));
     }
 
     [Fact]
@@ -112,6 +115,9 @@ public class LevelTests : SceneTest
         Assert.Null(Find("ObjectiveZone").GetComponent<MapMarker>());
         Run("enter LastZone");
         Assert.Equal(0.2f, Fill("ProgressBar"), 4);
+        Run("load Level", "enter ObjectiveZone", "exit ObjectiveZone", "enter LastZone", "click ObjectiveButton");
+        Assert.True(Enabled<BoxCollider>("ObjectiveZone"));
+        Assert.False(Active("ObjectiveItem"));
     }
 
     [Fact]

@@ -29,7 +29,7 @@ public class MissionTests : SceneTest
         Run("wait 1");
         Assert.True(Active("Helicopter"));
         Assert.False(Active("Player") || Active("Controls"));
-        Assert.True(Manager.GetStatusOfObjective(1));
+        Assert.False(Manager.GetStatusOfObjective(1));
         Run("wait 2");
         Assert.True(Find("Listener").GetComponent<AudioListener>().enabled && Active("Map"));
         Run("send GameManager PlayerLand true", "wait 1");
@@ -37,6 +37,7 @@ public class MissionTests : SceneTest
         Assert.False(Active("Player"));
         Run("wait 1.5");
         Assert.True(Active("Player") && Active("Controls") && Active("CrossHair") && Active("Map"));
+        Assert.True(Manager.GetStatusOfObjective(1));
         Assert.False(Active("ThirdPersonUI"));
         Run("send GameManager PlayerUnderWater true", "send GameManager SetUseButton true");
         Assert.True(Active("Water") && Active("UseButton"));

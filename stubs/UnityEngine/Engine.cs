@@ -182,6 +182,11 @@ namespace UnityEngine
             timers.Add(new Timer { owner = owner, method = method, due = Now + seconds });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            timers.RemoveAll(t => t.owner == owner && t.method == method);
+        }
+
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Advance(new Timer { owner = owner, routine = routine });

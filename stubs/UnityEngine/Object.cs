@@ -191,6 +191,11 @@ namespace UnityEngine
         {
             Engine.Invoke(this, methodName, time);
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvoke(this, methodName);
+        }
     }
 
     public class Transform : Component

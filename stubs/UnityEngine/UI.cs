@@ -23,6 +23,11 @@ namespace UnityEngine.Events
             persistent.Add((target, method, argument));
         }
 
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
         protected void InvokePersistent()
         {
             foreach ((Object target, string method, object argument) in persistent.Where(p => p.target))
