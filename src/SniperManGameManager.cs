@@ -564,32 +564,33 @@ public class SniperManGameManager : Singleton<SniperManGameManager>
         sldr_ObjectiveBar.gameObject.SetActive(status);
         sldr_ObjectiveBar.value = value;
     }
-    bool avein;
-    public void AveinDelay()
+    bool isLockedByObjective;
+    public void ClearLockByObjective()
     {
-        avein = false;
+        isLockedByObjective = false;
     }
     public void UpdateUnlockSecurityBar(UnlockSecurityButton btn)
     {
 
-        // When the machine needs an earlier objective, avein latches true if that objective is
-        // incomplete. Every later call then returns early until AveinDelay clears it.
-        if (currentMachine.isObjectivesToComplete && !avein)
+        // When the machine needs an earlier objective, isLockedByObjective latches true if that
+        // objective is incomplete. Every later call then returns early until ClearLockByObjective
+        // clears it.
+        if (currentMachine.isObjectivesToComplete && !isLockedByObjective)
         {
 			
             if (objectives[currentMachine.completedObjectIndex - 1].status.Equals(true))
             {
-                avein = false;
+                isLockedByObjective = false;
             }
             else
             {
-                avein = true;
+                isLockedByObjective = true;
                 Debug.Log("Abc");
                 return;
             }
         }
         Debug.Log("beforeAvein");
-        if (avein)
+        if (isLockedByObjective)
         {
             return;
         }

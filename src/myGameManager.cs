@@ -27,7 +27,7 @@ public class myGameManager : MonoBehaviour
     private Button objectiveButton;
     public UIController uIController;
     ObjectiveMachine currentMachine;
-    bool avein;
+    bool isLockedByObjective;
 
     [SerializeField]
     private GameObject thirdPersonModel;
@@ -132,7 +132,7 @@ public class myGameManager : MonoBehaviour
     public void UnRegisterThisMachine(ObjectiveMachine machine)
     {
         currentMachine = null;
-        avein = false;
+        isLockedByObjective = false;
         btn_UnlockSecurity.gameObject.SetActive(false);
         sldr_ObjectiveBar.value = 0;
     }
@@ -166,21 +166,22 @@ public class myGameManager : MonoBehaviour
     public void UpdateUnlockSecurityBar(UnlockSecurityButton btn)
     {
         // Machines gated by an objective stay locked until objective completedObjectIndex
-        // (1-based) is done; avein keeps the machine locked until it is unregistered.
-        if (currentMachine.isObjectivesToComplete && !avein)
+        // (1-based) is done; isLockedByObjective keeps the machine locked until it is
+        // unregistered.
+        if (currentMachine.isObjectivesToComplete && !isLockedByObjective)
         {
             if (objectives[currentMachine.completedObjectIndex - 1].status.Equals(true))
             {
-                avein = false;
+                isLockedByObjective = false;
             }
             else
             {
-                avein = true;
+                isLockedByObjective = true;
                 return;
             }
         }
 
-        if (avein)
+        if (isLockedByObjective)
         {
             return;
         }
