@@ -34,7 +34,7 @@ public class GameBoosterInApp : MonoBehaviour
                 temp = Instantiate(boosterElementPrefab, viewPanel.transform);
                 // Loads the saved ad count before the card reads it; a missing key gives 0.
                 boosters[i].videoWatched = PlayerPrefs.GetInt("BV" + boosters[i].sku, 0);
-                temp.GetComponent<BoosterElement>().setInformation(i == boosters.Length-1?true:false,boosters[i]);
+                temp.GetComponent<BoosterElement>().setInformation(i == boosters.Length - 1, boosters[i]);
 
             }
         }

@@ -25,7 +25,7 @@ public class ParticleCollision : MonoBehaviour {
         {
             // One call can report several events against the same object, and each hit collider is
             // checked for a fire.
-            Component col = m_CollisionEvents[i].colliderComponent as Component;
+            Component col = m_CollisionEvents[i].colliderComponent;
             ExtinguishableFire fire = col.GetComponent<ExtinguishableFire>();   
             if (fire != null)
             {

@@ -417,7 +417,7 @@ public class SniperManGameManager : Singleton<SniperManGameManager>
     void OnValueChangeZoomSlider()
     {
         // The slider value is truncated to an int: 2.9 becomes 2.
-        int val = (int)(sldr_Zoom.value);
+        int val = (int)sldr_Zoom.value;
     }
     void InitSliderValue()
     {

@@ -153,7 +153,7 @@ public class StatusBar : MonoBehaviour
     private void UpdateHealth()
     {
         // Assumes 100 hit points is full health; fillAmount is clamped to 0–1.
-        hp_bar.fillAmount = (Player.hitPoints) / 100.0f;
+        hp_bar.fillAmount = Player.hitPoints / 100.0f;
 
         // Runs every frame, so at zero health the game-over screen opens again on each frame.
         if (hp_bar.fillAmount <= 0)
@@ -208,16 +208,16 @@ public class StatusBar : MonoBehaviour
         if (killedEnemy != 0)
         {
             // e.g. 30 of 131 kills gives about 0.229.
-            enemyPercent = (float)killedEnemy / (float)totalEnemy;
+            enemyPercent = (float)killedEnemy / totalEnemy;
         }
         else
         {
             enemyPercent = 0;
         }
 
-        if (taskCompleted != (0))
+        if (taskCompleted != 0)
         {
-            taskPercent = (float)taskCompleted / (float)totalTask;
+            taskPercent = (float)taskCompleted / totalTask;
         }
         else
         {

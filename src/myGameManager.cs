@@ -260,7 +260,7 @@ public class myGameManager : MonoBehaviour
         {
             // The key suffix is index - 1, e.g. index 3 saves objectivesKey + "2", matching the
             // indexer used in InitObjectivesStatus.
-            GameConfiguration.SetIntegerGameKeyValue(GameConfiguration.objectivesKey +  string.Empty + (index - 1), 1);
+            GameConfiguration.SetIntegerGameKeyValue(GameConfiguration.objectivesKey + (index - 1), 1);
             if (objectives[index].spawnEnemy)
                 spawners[index].InitEnemies();
             if (objectives[index].isShowAD)
@@ -269,7 +269,7 @@ public class myGameManager : MonoBehaviour
         else
         {
             objectives[index - 1].status = true;
-            GameConfiguration.SetIntegerGameKeyValue(GameConfiguration.objectivesKey +  string.Empty + (index - 1), 1);
+            GameConfiguration.SetIntegerGameKeyValue(GameConfiguration.objectivesKey + (index - 1), 1);
             if (objectives[index - 1].spawnEnemy)
                 spawners[index - 1].InitEnemies();
 
@@ -316,7 +316,7 @@ public class myGameManager : MonoBehaviour
         int indexer = 0;
         foreach (GameObjective objective in objectives)
         {
-            ref_Objectives[indexer].transform.GetChild(2).GetComponent<Text>().text = GetStatus(GameConfiguration.GetIntegerGameKeyValue(GameConfiguration.objectivesKey + string.Empty + indexer), ref_Objectives[indexer].transform.GetChild(2).GetComponent<Text>());
+            ref_Objectives[indexer].transform.GetChild(2).GetComponent<Text>().text = GetStatus(GameConfiguration.GetIntegerGameKeyValue(GameConfiguration.objectivesKey + indexer), ref_Objectives[indexer].transform.GetChild(2).GetComponent<Text>());
             indexer++;
         }
     }
